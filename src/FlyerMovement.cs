@@ -153,7 +153,7 @@ public class FlyerMovement : MonoBehaviour {
 					transform.localEulerAngles = new Vector3(transform.localEulerAngles.x + flyerVerticalRotateSpeed*Time.deltaTime, transform.localEulerAngles.y, transform.localEulerAngles.z);
 					
 				}
-				else if (transform.localEulerAngles.x - 360f < flyerVerticalRotateMax){
+				else if (transform.localEulerAngles.x > 180 && transform.localEulerAngles.x - 360f < flyerVerticalRotateMax){
 					transform.localEulerAngles = new Vector3(transform.localEulerAngles.x - 360f + flyerVerticalRotateSpeed*Time.deltaTime, transform.localEulerAngles.y, transform.localEulerAngles.z);
 
 				}
@@ -178,7 +178,7 @@ public class FlyerMovement : MonoBehaviour {
 				if (transform.localEulerAngles.z < 180 && transform.localEulerAngles.z < flyerHorizontalRotateMax){
 					transform.localEulerAngles = new Vector3(transform.localEulerAngles.x, transform.localEulerAngles.y, transform.localEulerAngles.z + flyerHorizontalRotateSpeed*Time.deltaTime);
 				}
-				else if (transform.localEulerAngles.z - 360 < flyerHorizontalRotateMax){
+				else if (transform.localEulerAngles.z > 180 && transform.localEulerAngles.z - 360 < flyerHorizontalRotateMax){
 					transform.localEulerAngles = new Vector3(transform.localEulerAngles.x, transform.localEulerAngles.y, transform.localEulerAngles.z - 360 + flyerHorizontalRotateSpeed*Time.deltaTime);
 				}
 				
