@@ -191,13 +191,13 @@ public class FlyerMovement : MonoBehaviour {
 					if(transform.localEulerAngles.x!=0){
 		
 						if (transform.localEulerAngles.x<180){
-							newAngleX = transform.localEulerAngles.x - flyerHorizontalRotateSpeed*Time.deltaTime;
+							newAngleX = transform.localEulerAngles.x - flyerVerticalRotateSpeed*Time.deltaTime;
 							if (newAngleX < 0){
 								newAngleX = 0;
 							}
 						}
 						else {
-							newAngleX = transform.localEulerAngles.x + flyerHorizontalRotateSpeed*Time.deltaTime;
+							newAngleX = transform.localEulerAngles.x + flyerVerticalRotateSpeed*Time.deltaTime;
 							if (newAngleX > 360){
 								newAngleX = 0;
 							}
